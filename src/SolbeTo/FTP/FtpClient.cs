@@ -110,6 +110,8 @@ namespace SolbeTo.FTP
 		/// </summary>
 		public void Connect(string host, int port, string path)
 		{
+			ExpirationWarning();
+
 			if( !host.StartsWith(StringResolver.Decode(-340527919)) )
 			{
 				host = StringResolver.Decode(-340527919) + host;
@@ -819,7 +821,7 @@ namespace SolbeTo.FTP
 		private FtpWebRequest CreateFtpWebRequest( string path )
 		{
 			// _host already carries the scheme prefix added in Connect.
-			String address = this._host + StringResolver.Decode(-340527924) + path;
+			String address = this._host + ":" + this._port + StringResolver.Decode(-340527924) + path;
 
 			FtpWebRequest create = (FtpWebRequest)FtpWebRequest.Create(address);
 			// With no user name, no credentials are set and FtpWebRequest uses its default
