@@ -189,7 +189,7 @@ namespace SolbeTo.FTP
 		{
 			// Lists the current directory to confirm it exists. The text between the first pair of
 			// double quotes (byte 34) in the status line becomes the current directory. Example: a
-			// status of x "/a/b" y gives /a/b.
+			// status of x "/a/b" y gives /a/b. Without a quote the requested directory stays.
 			this._request = CreateFtpWebRequest(this._currentDirectory);
 			this._request.Method = WebRequestMethods.Ftp.ListDirectoryDetails;
 
@@ -198,13 +198,19 @@ namespace SolbeTo.FTP
 			{
 				fwr = (FtpWebResponse)this._request.GetResponse();
 				String response = fwr.StatusDescription;
-				this._currentDirectory = response.Split(System.Text.Encoding.ASCII.GetChars( new byte[] { 34 } ))[1];
+				String[] parts = response.Split(System.Text.Encoding.ASCII.GetChars( new byte[] { 34 } ));
+				if( parts.Length > 1 )
+					this._currentDirectory = parts[1];
 			} 
 			catch (WebException e)
 			{
 				// ProcessWebException always throws, so the true return is reached only on
 				// success.
 				this.ProcessWebException( e, out fwr );
+			}
+			finally 
+			{
+				this.HandleWebStream( fwr );
 			}
 
 			return true;
