@@ -329,21 +329,27 @@ namespace SolbeTo.FTP
 
 			//typically passed to method, tell the FTP program just what the local file should be called.
 			Stream fileStream = File.Create(localDestination);
-			// The local file already exists, created or truncated, before the request is answered.
-			// If the response fails, it stays empty.
-			FtpWebResponse resp = (FtpWebResponse) _request.GetResponse();
-			Stream inputStream = resp.GetResponseStream();
-
-			byte[] buffer = new byte[12040];
-			int read;
-			while( (read = inputStream.Read(buffer, 0, buffer.Length)) > 0 )
+			try 
 			{
-				fileStream.Write(buffer, 0, read);
-			}
+				// The local file already exists, created or truncated, before the request is answered.
+				// If the response fails, it stays empty.
+				FtpWebResponse resp = (FtpWebResponse) _request.GetResponse();
+				Stream inputStream = resp.GetResponseStream();
 
-			fileStream.Close();
-			inputStream.Close();
-			HandleWebStream(resp);
+				byte[] buffer = new byte[12040];
+				int read;
+				while( (read = inputStream.Read(buffer, 0, buffer.Length)) > 0 )
+				{
+					fileStream.Write(buffer, 0, read);
+				}
+
+				inputStream.Close();
+				HandleWebStream(resp);
+			} 
+			finally 
+			{
+				fileStream.Close();
+			}
 		}
 
 		/// <summary>
