@@ -4,7 +4,7 @@ using SolbeTo.FTP;
 /// <summary>
 /// A list parser for listings that are not UNIX style.
 /// </summary>
-sealed partial class AlternateListingParser : ServerAwareParser
+sealed class AlternateListingParser : ServerAwareParser
 {
 	public AlternateListingParser() : this(null)
 	{

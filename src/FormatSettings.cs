@@ -4,7 +4,7 @@ using System.Globalization;
 /// <summary>
 /// The date formats used to read listings.
 /// </summary>
-sealed partial class FormatSettings : IServerTypeHandler, IDateParser
+sealed class FormatSettings : IServerTypeHandler, IDateParser
 {
 	private string _firstFormat;
 	private string _secondFormat;

@@ -4,7 +4,7 @@ using SolbeTo.FTP;
 /// <summary>
 /// A regular expression based parser that knows the type of server it reads.
 /// </summary>
-abstract partial class ServerAwareParser : RegexListingParser, IServerTypeHandler
+abstract class ServerAwareParser : RegexListingParser, IServerTypeHandler
 {
 	private IDateParser _dateParser;
 
