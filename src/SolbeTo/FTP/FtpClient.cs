@@ -239,13 +239,13 @@ namespace SolbeTo.FTP
 		/// </summary>
 		public void UploadDirectory(string sourceDir, string destinationDir, bool recursive)
 		{
-			String localDirName  = SetPathIntoURIOrFull(destinationDir);
-			if( !IsDirectory(localDirName) ) 
+			String remoteDirName  = SetPathIntoURIOrFull(destinationDir);
+			if( !IsDirectory(remoteDirName) ) 
 			{
-				CreateDirectory(localDirName);
+				CreateDirectory(remoteDirName);
 			}
 
-			ChangeDirectory(localDirName);
+			ChangeDirectory(remoteDirName);
 
 
 			if (recursive)
